@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using SuperTiled2Unity;
 using Dorterex;
 using Dorterex.SuperTiled2Unity;
 
@@ -126,6 +127,11 @@ public class EnemyController : CharacterTileMovementController
     {
         this.isMoving = false;
         CharacterActionCoordinator.NotifyActionCompleted(this);
+    }
+
+    void OnDestroy()
+    {
+        CharacterActionCoordinator.RemoveCharacter(this);
     }
 
     public void ApplyDamage(int damage)
