@@ -249,6 +249,8 @@ public class JobTests
         string church = "############\n#..>......T#\n#..........#\n#..........#\n#..........#\n#..........#\n#..........#\n#....1.2.3.#\n#..........#\n#.....P....#\n############";
         string[] maps = Enumerable.Range(0, 10).Select(index => index % 2 == 0 ? "####\n#@>#\n####" : "####\n#>.#\n####").Append(church).ToArray();
         PlayerController player = Game.StartWithoutOpening(maps);
+        // As the opening's fade-in leaves it
+        GameObject.Find("Blackout").GetComponent<SpriteRenderer>().color = new Color(0, 0, 0, 0);
         for (int level = 0; level < 10; level++)
         {
             Program.Play(level % 2 == 0 ? "d" : "a", 1);
