@@ -83,15 +83,7 @@ namespace UnityEngine
             {
                 return;
             }
-            GameObject gameObject = obj as GameObject;
-            if (gameObject == null)
-            {
-                Component component = (Component)obj;
-                component.destroyed = true;
-                component.gameObject.components.Remove(component);
-                components.Remove(component);
-                return;
-            }
+            GameObject gameObject = (GameObject)obj;
             if (gameObject.activeInHierarchy)
             {
                 SendToTree(gameObject, "OnDisable", true);
