@@ -15,7 +15,7 @@ namespace UnityEngine
         internal static readonly List<Component> components = new List<Component>();
 
         private static readonly List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
-        private static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
         private static HashSet<(Collider2D, Collider2D)> touchingColliders = new HashSet<(Collider2D, Collider2D)>();
 
         public static void RunFrame()
@@ -158,15 +158,14 @@ namespace UnityEngine
         // Messages are found by name on the class or any base class, private or not
         private static void Send(Behaviour behaviour, string message, params object[] arguments)
         {
-            string key = behaviour.GetType().FullName + "." + message;
-            if (!messages.TryGetValue(key, out MethodInfo method))
+            if (!messages.TryGetValue((behaviour.GetType(), message), out MethodInfo method))
             {
                 Type[] parameterTypes = arguments.Length == 0 ? Type.EmptyTypes : new Type[] { typeof(Collider2D) };
                 for (Type type = behaviour.GetType(); method == null && type != typeof(Behaviour); type = type.BaseType)
                 {
                     method = type.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, parameterTypes, null);
                 }
-                messages[key] = method;
+                messages[(behaviour.GetType(), message)] = method;
             }
             method?.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, arguments, null);
         }
