@@ -137,9 +137,9 @@ public class PlayerController : CharacterTileMovementController
             Debug.Log("maxDisappatingLength: " + maxDisappatingLength);
             this.disappatingLength += Time.deltaTime;
             SpriteRenderer spriteRenderer = GameObject.Find(this.disappatingGameObjectName).GetComponent<SpriteRenderer>();
-            Color color1 = spriteRenderer.color;
-            color1.a = 1.0f - (this.disappatingLength / this.maxDisappatingLength);
-            spriteRenderer.color = color1;
+            Color color = spriteRenderer.color;
+            color.a = 1.0f - (this.disappatingLength / this.maxDisappatingLength);
+            spriteRenderer.color = color;
             if (this.disappatingLength > this.maxDisappatingLength)
             {
                 this.isDisappating = false;
@@ -154,9 +154,9 @@ public class PlayerController : CharacterTileMovementController
         {
             this.blackoutLength += Time.deltaTime;
             SpriteRenderer spriteRenderer = GameObject.Find("Blackout").GetComponent<SpriteRenderer>();
-            Color color1 = spriteRenderer.color;
-            color1.a = this.blackoutLength / this.maxBlackoutLength;
-            spriteRenderer.color = color1;
+            Color color = spriteRenderer.color;
+            color.a = this.blackoutLength / this.maxBlackoutLength;
+            spriteRenderer.color = color;
             if (this.blackoutLength > this.maxBlackoutLength)
             {
                 this.isBlackingOut = false;
@@ -171,9 +171,9 @@ public class PlayerController : CharacterTileMovementController
         {
             this.blackoutLength += Time.deltaTime;
             SpriteRenderer spriteRenderer = GameObject.Find("Blackout").GetComponent<SpriteRenderer>();
-            Color color1 = spriteRenderer.color;
-            color1.a = 1.0f - (this.blackoutLength / this.maxBlackoutLength);
-            spriteRenderer.color = color1;
+            Color color = spriteRenderer.color;
+            color.a = 1.0f - (this.blackoutLength / this.maxBlackoutLength);
+            spriteRenderer.color = color;
             if (this.blackoutLength > this.maxBlackoutLength)
             {
                 this.isFadingIn = false;
