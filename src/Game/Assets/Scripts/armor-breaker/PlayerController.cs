@@ -465,16 +465,16 @@ public class PlayerController : CharacterTileMovementController
         Vector3 sideMovementVectorA = new Vector3(inputVector.x == 0 ? 1 : 0, inputVector.y == 0 ? 1 : 0, 0);
         Vector3 sideMovementVectorB = new Vector3(inputVector.x == 0 ? -1 : 0, inputVector.y == 0 ? -1 : 0, 0);
         List<Vector3Int> tileCoordinateList = new List<Vector3Int>();
-        Vector3Int currentTileCoordinateList = this.currentTileCoordinates;
+        Vector3Int forwardTileCoordinate = this.currentTileCoordinates;
         for (int index = 0; index < 3; index++)
         {
-            currentTileCoordinateList = SuperMapUtils.GetAdjacentTileCoordinatesInDirection(currentTileCoordinateList, inputVector);
-            if (!boundaryMap[currentTileCoordinateList.x, -currentTileCoordinateList.y])
+            forwardTileCoordinate = SuperMapUtils.GetAdjacentTileCoordinatesInDirection(forwardTileCoordinate, inputVector);
+            if (!boundaryMap[forwardTileCoordinate.x, -forwardTileCoordinate.y])
             {
                 // This is not an open path
                 break;
             }
-            tileCoordinateList.Add(currentTileCoordinateList);
+            tileCoordinateList.Add(forwardTileCoordinate);
         }
         int tileCoordinateListCount = tileCoordinateList.Count;
         for (int index = 0; index < tileCoordinateListCount; index++)
